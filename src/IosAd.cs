@@ -1,0 +1,6 @@
+using GoogleMobileAds.Api;
+using UnityEngine;
+
+class IosAd : MonoBehaviour
+{
+}
