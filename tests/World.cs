@@ -41,6 +41,13 @@ public abstract class World : IDisposable
         Player.Wait(4);
     }
 
+    /// <summary>Sets a field as a scene sets a script's serialized field.</summary>
+    protected static T Set<T>(T target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+        return target;
+    }
+
     protected static void Frames(int count)
     {
         for (int i = 0; i < count; i++)

@@ -208,7 +208,7 @@ public static class Player
             LineRenderer line = go.GetComponent<LineRenderer>();
             if (line != null)
             {
-                shows.Add("line of " + line.positionCount + " points, " + line.startColor);
+                shows.Add("line of " + line.positionCount + " points to " + line.GetPosition(line.positionCount - 1) + ", " + line.startColor);
             }
             AudioSource source = go.GetComponent<AudioSource>();
             if (source != null && source.isPlaying)
