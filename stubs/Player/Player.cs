@@ -220,7 +220,7 @@ public static class Player
             {
                 shows.Add(button.interactable ? "button" : "button disabled");
             }
-            if (button != null || go.GetComponent<EventTrigger>() != null)
+            if (button != null || go.GetComponent<EventTrigger>() != null || go.GetComponent<BoxCollider2D>() != null)
             {
                 Rect r = WorldRect(go);
                 shows.Add($"input at ({r.x - origin.x:0}, {r.y - origin.y:0}) size {r.width:0}x{r.height:0}");
