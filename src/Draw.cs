@@ -364,12 +364,12 @@ public class Draw : MonoBehaviour
 
     #region 顏色
     /// <summary>
-    /// The low byte gives red and the value divided by 65536 gives blue. The green term uses
-    /// integer division by 255 first, so it is not the middle byte alone. Alpha is always 1.
+    /// The low byte gives red, the middle byte green and the value divided by 65536 gives blue.
+    /// Alpha is always 1.
     /// </summary>
     public static Color HexToColor(int hex)
     {
-        return new Color((hex % 256) / 255f, (hex % (256 * 256)) / 255 / 255f, (int)(hex / (256 * 256)) / 255f, 1f);
+        return new Color((hex % 256) / 255f, (hex % (256 * 256)) / 256 / 255f, (int)(hex / (256 * 256)) / 255f, 1f);
     }
     #endregion
 

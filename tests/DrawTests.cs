@@ -33,6 +33,20 @@ public class DrawTests : World
     private static bool Active(string path) => GameObject.Find(path) != null;
 
     [Fact]
+    public void HexColoursAreTheBytesThatAPictureHolds()
+    {
+        Color green = Draw.HexToColor(0x00FF00);
+        Assert.Equal((0f, 1f, 0f, 1f), (green.r, green.g, green.b, green.a));
+        var png = new MemoryStream();
+        new StbImageWriteSharp.ImageWriter().WritePng(new byte[] { 254, 124, 0, 255 }, 1, 1, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, png);
+        var picture = new Texture2D(1, 1);
+        picture.LoadImage(png.ToArray());
+        Color read = picture.GetPixel(0, 0);
+        Color hex = Draw.HexToColor(31998);
+        Assert.Equal((read.r, read.g, read.b, read.a), (hex.r, hex.g, hex.b, hex.a));
+    }
+
+    [Fact]
     public void BookPageShowsItsPicturesAndSavedThumbnailsAndOpensThePicture()
     {
         StartInMain();
