@@ -234,7 +234,7 @@ public class Draw : MonoBehaviour
             for (int i = 0; i < distance; i++)
             {
                 nowline.GetComponent<LineRenderer>().positionCount = nowline.GetComponent<LineRenderer>().positionCount + 1;
-                nowline.GetComponent<LineRenderer>().SetPosition(nowline.GetComponent<LineRenderer>().positionCount - 1, new Vector3((p2.x - p1.x) / distance + p1.x, (p2.y - p1.y) / distance + p1.y, 90));
+                nowline.GetComponent<LineRenderer>().SetPosition(nowline.GetComponent<LineRenderer>().positionCount - 1, new Vector3((p2.x - p1.x) * (i + 1) / distance + p1.x, (p2.y - p1.y) * (i + 1) / distance + p1.y, 90));
             }
             // Moving the reference only after points are added keeps the next segment joined to
             // this one.

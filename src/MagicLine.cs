@@ -78,13 +78,13 @@ public class MagicLine : MonoBehaviour
             var newPos = Camera.main.ScreenToWorldPoint(Input.mousePosition + new Vector3(0f, 0f, 100f));
             positions.Add(new Vector3(newPos.x,newPos.y,0f));
             // Adds about one vertex per pixel moved, for example 5 vertices for a 5-pixel move.
-            // Every vertex lands on the same point, one pixel-step past the old position.
+            // The k-th vertex lies k / distance of the way from the old position to the new one.
             for (int i = 0; i < distance; i++)
             {
                 nowline.GetComponent<LineRenderer>().positionCount += 1;
                 nowline.GetComponent<LineRenderer>().SetPosition(
                     nowline.GetComponent<LineRenderer>().positionCount - 1,
-                    new Vector3((newPos.x - temp.x) / distance + temp.x, (newPos.y - temp.y) / distance + temp.y, 89));
+                    new Vector3((newPos.x - temp.x) * (i + 1) / distance + temp.x, (newPos.y - temp.y) * (i + 1) / distance + temp.y, 89));
             }
             oldMousePos = Input.mousePosition;
         }

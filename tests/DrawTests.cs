@@ -76,6 +76,11 @@ public class DrawTests : World
         Stroke(500, 500, 700, 500);
         LineRenderer first = draw.lines[0].GetComponent<LineRenderer>();
         Assert.Equal((202, 1f, Color.green), (first.positionCount, first.startWidth, first.endColor));
+        for (int k = 0; k <= 200; k++)
+        {
+            Assert.Equal(-460f + k, first.GetPosition(1 + k).x, 3);
+        }
+        Assert.True(Vector3.Distance(first.GetPosition(201), new Vector3(-260, -40, 90)) <= 1);
         Assert.Equal(Color.green, GameObject.Find("stars(Clone)").GetComponent<ParticleSystem>().main.startColor);
         Assert.Contains("[audio] water", Printed());
 
