@@ -95,8 +95,8 @@ public class MagicLine : MonoBehaviour
 
         AudioManager.instance.PlayShortClip("linefire");
 
-        // The travelling sprite is taken from the pool and must be pushed back once, here by the
-        // sequence callback or at the end of the coroutine.
+        // The travelling sprite is taken from the pool and pushed back once, by the sequence
+        // callback when its travel or wait is done.
         GameObject spe = linePool.GetComponent<GameObjPool>().PopObj();
 
         Sequence sequence = DOTween.Sequence();
@@ -167,9 +167,6 @@ public class MagicLine : MonoBehaviour
                 yield return new WaitForSeconds(0.01f);
             }
         }
-        // Killing the sequence here cuts off travel that is still running once the fade finishes.
-        sequence.Kill();
-        linePool.GetComponent<GameObjPool>().PushObj(spe);
         Destroy(line);
 
     }
