@@ -44,6 +44,7 @@ public class AdControl : MonoBehaviour
     {
         instance = this;
         LOG(PackageName + ":version:" + Application.version + ":current language:" + Application.systemLanguage);
+        StartCoroutine(RequestServer());
     }
 
     private void setAdmobTime()

@@ -66,7 +66,7 @@ public class AdManager : MonoBehaviour
 
     public bool isCommentOpen()
     {
-        return false;
+        return AdControl.instance.isCommentOpen;
     }
 
     public bool isDebug()
