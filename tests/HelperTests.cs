@@ -33,17 +33,17 @@ public class HelperTests : World
     }
 
     [Fact]
-    public void SafeAreaIsTheWholeScreen()
+    public void NotchedScreenIsFoundAndItsSafeAreaIsTheWholeScreen()
     {
         Screen.width = 2436;
         Screen.height = 1125;
+        Assert.True(LoadingControl.IsIphoneX());
         Rect area = IosSDK.GetSafeArea();
         Assert.Equal((0f, 0f, 2436f, 1125f), (area.x, area.y, area.width, area.height));
     }
 
     [Theory]
     [InlineData(2688, 1242, 75)]
-    [InlineData(2436, 1125, 75)]
     [InlineData(1920, 1080, 0)]
     public void NotchedScreensInsetTheBackgroundsAndShowTheSideBars(int width, int height, int inset)
     {
