@@ -38,8 +38,6 @@ namespace GoogleMobileAds.Api
 
     public class Reward : EventArgs
     {
-        public string Type = "reward";
-        public double Amount = 1;
     }
 
     public class BannerView

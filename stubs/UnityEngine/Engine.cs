@@ -312,7 +312,6 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time => (float)Engine.now;
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime => deltaTime;
         public static int frameCount { get; internal set; }

@@ -19,7 +19,7 @@ namespace UnityEngine.Networking
         public override bool isDone => task.IsCompleted;
     }
 
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
         private string url;
 
@@ -50,10 +50,6 @@ namespace UnityEngine.Networking
             {
                 error = e.Message;
             }
-        }
-
-        public void Dispose()
-        {
         }
     }
 }
