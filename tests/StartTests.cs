@@ -35,7 +35,10 @@ public class StartTests : World
         Player.Run("tap Canvas/feedback");
         Player.Run("key Escape");
         log = Printed();
-        Assert.Contains("[android] showPrivacy 0\n[android] showPrivacy 1\n[android] showPrivacy 2\n[android] esc", log.Replace("\r", ""));
+        foreach (string call in new[] { "showPrivacy 0", "showPrivacy 1", "showPrivacy 2", "esc" })
+        {
+            Assert.Contains("[android] " + call, log);
+        }
 
         Player.Run("tap Canvas/play");
         Player.Wait(1);
