@@ -13,8 +13,14 @@ public static class Player
     private static GameObject pressed;
     private static GameObject over;
 
-    public static void Main()
+    /// <summary>Optional arguments: the screen's width and height in pixels.</summary>
+    public static void Main(string[] args)
     {
+        if (args.Length == 2)
+        {
+            Screen.width = int.Parse(args[0]);
+            Screen.height = int.Parse(args[1]);
+        }
         Start();
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -199,6 +205,11 @@ public static class Player
             if (image != null && image.enabled)
             {
                 shows.Add("image " + (image.sprite != null ? image.sprite.name + " " : "") + image.color);
+            }
+            var rect = (RectTransform)go.transform;
+            if (rect.offsetMin.x != 0 || rect.offsetMax.x != 0)
+            {
+                shows.Add($"inset {rect.offsetMin.x:0} left, {-rect.offsetMax.x:0} right");
             }
             RawImage raw = go.GetComponent<RawImage>();
             if (raw != null && raw.texture != null)
