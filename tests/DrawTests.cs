@@ -119,6 +119,10 @@ public class DrawTests : World
         Assert.True(draw.eraserVFX.activeSelf);
         Player.Run("up");
         Assert.False(draw.eraserVFX.activeSelf);
+
+        Player.Run("tap Canvas/brushes/solid(Clone)/color 8");
+        Stroke(500, 800, 520, 800);
+        Assert.Equal(Draw.colors[7], draw.lines[4].GetComponent<LineRenderer>().startColor);
     }
 
     [Fact]

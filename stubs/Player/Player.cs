@@ -3,6 +3,7 @@
 // runs the frames and, for `show`, prints what the screen would show.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -50,7 +51,7 @@ public static class Player
             switch (words[0])
             {
                 case "tap":
-                    Tap(words[1]);
+                    Tap(words[1], words.Length > 2 ? int.Parse(words[2]) : 1);
                     break;
                 case "down":
                     Down(float.Parse(words[1]), float.Parse(words[2]));
@@ -71,7 +72,7 @@ public static class Player
                     Show();
                     break;
                 default:
-                    Console.WriteLine("commands: tap PATH, down X Y, move X Y, up, key Escape, wait SECONDS, show");
+                    Console.WriteLine("commands: tap PATH [N], down X Y, move X Y, up, key Escape, wait SECONDS, show");
                     break;
             }
             Engine.Frame();
@@ -87,12 +88,13 @@ public static class Player
         }
     }
 
-    public static void Tap(string path)
+    /// <summary>Taps the n-th active object at the path, counted in the order that `show` lists.</summary>
+    public static void Tap(string path, int n = 1)
     {
-        GameObject go = GameObject.Find(path);
+        GameObject go = Engine.AllObjects().FindAll(o => o.activeInHierarchy && ("/" + PathOf(o)).EndsWith("/" + path.Trim('/'))).ElementAtOrDefault(n - 1);
         if (go == null)
         {
-            Console.WriteLine("no active object at " + path);
+            Console.WriteLine("no active object " + n + " at " + path);
             return;
         }
         Tap(go);
@@ -219,7 +221,7 @@ public static class Player
             LineRenderer line = go.GetComponent<LineRenderer>();
             if (line != null)
             {
-                shows.Add("line of " + line.positionCount + " points to " + line.GetPosition(line.positionCount - 1) + ", " + line.startColor);
+                shows.Add("line of " + line.positionCount + " points to " + line.GetPosition(line.positionCount - 1) + ", " + line.startColor + ", width " + line.startWidth);
             }
             AudioSource source = go.GetComponent<AudioSource>();
             if (source != null && source.isPlaying)
@@ -236,12 +238,17 @@ public static class Player
                 Rect r = WorldRect(go);
                 shows.Add($"input at ({r.x - origin.x:0}, {r.y - origin.y:0}) size {r.width:0}x{r.height:0}");
             }
-            string path = go.name;
-            for (Transform t = go.transform.parent; t != null; t = t.parent)
-            {
-                path = t.name + "/" + path;
-            }
-            Console.WriteLine("  " + path + (shows.Count > 0 ? ": " + string.Join(", ", shows) : ""));
+            Console.WriteLine("  " + PathOf(go) + (shows.Count > 0 ? ": " + string.Join(", ", shows) : ""));
         }
+    }
+
+    private static string PathOf(GameObject go)
+    {
+        string path = go.name;
+        for (Transform t = go.transform.parent; t != null; t = t.parent)
+        {
+            path = t.name + "/" + path;
+        }
+        return path;
     }
 }
