@@ -160,6 +160,7 @@ public class AdControl : MonoBehaviour
                     {
                         LOG(adControl.error);
                     }
+                    adControl.Dispose();
                 }
             }
         }
@@ -167,6 +168,7 @@ public class AdControl : MonoBehaviour
         {
             LOG(www.error);
         }
+        www.Dispose();
     }
 
     private string getValue(JsonData data, string key)
@@ -293,7 +295,7 @@ public class AdControl : MonoBehaviour
         string value = getValue(data, key);
         if (!value.Equals(""))
         {
-            return float.Parse(value);
+            return float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         return 0;

@@ -91,6 +91,7 @@ public class AdmobAds
     private void HandleOnAdClosed(object sender, System.EventArgs args)
     {
         MonoBehaviour.print("HandleAdClosed event received");
+        interstitial.Destroy();
         initInterstitialAd();
     }
 

@@ -108,7 +108,7 @@ public class AudioManager : MonoBehaviour
             }
             else
             {
-                // Replays the last BGM clip only if StopBGM has not cleared it.
+                // Replays the last BGM clip, which StopBGM leaves in place.
                 if (_audioSources[0].clip != null)
                 {
                     PlayBGM(_audioSources[0].clip.name);
@@ -306,9 +306,8 @@ public class AudioManager : MonoBehaviour
             {
 
                 temp.Value.Stop();
-                
-                temp.Value.clip = null;
             }
+            temp.Value.clip = null;
         }
     }
 
@@ -406,8 +405,8 @@ public class AudioManager : MonoBehaviour
         if (_audioSources[0].isPlaying)
         {
 
-            // Clearing the clip ends playback, and later bgmKey changes will not restart it.
-            _audioSources[0].clip = null;
+            // The clip stays, so turning music on again replays it.
+            _audioSources[0].Stop();
         }
         else
         {

@@ -409,7 +409,7 @@ public class Draw : MonoBehaviour
         {
             // index % 25 is the colour slot, so that colour stays selected in all three width
             // groups. Switching width therefore keeps the same colour marked.
-            for (int j = index % 25; j < brushs.Count; j += 25)
+            for (int j = index % 25; j < brushs.Count - 1; j += 25)
             {
                 for (int i = 0; i < brushs[j].transform.childCount; i++)
                 {
@@ -455,8 +455,7 @@ public class Draw : MonoBehaviour
         lines.Clear();
         string imageName = PlayerPrefs.GetString("nowBaseImageName");
         string filename = Application.persistentDataPath + "/Screenshot/" + imageName + ".png";
-        if (!Directory.Exists(Application.persistentDataPath + "/Screenshot")) return;
-        if (File.Exists(filename))
+        if (Directory.Exists(Application.persistentDataPath + "/Screenshot") && File.Exists(filename))
         {
             File.Delete(filename);
         }
@@ -543,6 +542,12 @@ public class Draw : MonoBehaviour
 
 
         //截屏
+        // The last snapshot's texture and sprite are released before the new one replaces them.
+        if (tex != null)
+        {
+            Destroy(tex);
+            Destroy(showImage.transform.GetChild(0).GetComponent<Image>().sprite);
+        }
         tex = shot_screen_mask.GetComponent<PrintScreen>().CaptureCamera(_camera, new Rect(0,0, picw,pich));
         Sprite s = Sprite.Create(tex,new Rect(0,0, picw,pich), Vector2.zero);
 

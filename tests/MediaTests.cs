@@ -34,6 +34,8 @@ public class MediaTests : World
         audio.PauseAllLongClip();
         audio.StopLongClip("boom");
         audio.StopAllLongClip();
+        audio.soundOn = false;
+        audio.soundOn = true;
         Assert.True(bgm.isPlaying);
         Assert.All(audio.GetComponentsInChildren<AudioSource>(), s => Assert.Equal(s == bgm, s.isPlaying));
     }

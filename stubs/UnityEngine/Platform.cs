@@ -31,6 +31,11 @@ namespace UnityEngine.Networking
 
         public UnityWebRequestAsyncOperation SendWebRequest() => new UnityWebRequestAsyncOperation { task = Fetch() };
 
+        /// <summary>Nothing is held once the fetch is done.</summary>
+        public void Dispose()
+        {
+        }
+
         private async Task Fetch()
         {
             try
