@@ -140,7 +140,7 @@ public class Draw : MonoBehaviour
         // This only waits one frame and does not stop the coroutine. The File.Exists test below is
         // what skips a missing file.
         if (!Directory.Exists(Application.persistentDataPath + "/Screenshot")) yield return null;
-        if (File.Exists(filename) && File.Exists(filename))
+        if (File.Exists(filename))
         {
             // The width uses integer division: a 1080x1920 screen gives 540*1080/1920 = 303.
             // LoadImage then resizes the texture to the PNG's real size.
@@ -369,7 +369,7 @@ public class Draw : MonoBehaviour
     /// </summary>
     public static Color HexToColor(int hex)
     {
-        return new Color((hex % 256) / 255f, (hex % (256 * 256)) / 256 / 255f, (int)(hex / (256 * 256)) / 255f, 1f);
+        return new Color((hex % 256) / 255f, (hex % (256 * 256)) / 256 / 255f, (hex / (256 * 256)) / 255f, 1f);
     }
     #endregion
 
