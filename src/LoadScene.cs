@@ -21,11 +21,11 @@ public class LoadScene : MonoBehaviour
 
     IEnumerator LoadSceneAfterTime(string sceneName)
     {
-        AsyncOperation temp = SceneManager.LoadSceneAsync(sceneName);
-        temp.allowSceneActivation = false;
+        AsyncOperation asyncOperation = SceneManager.LoadSceneAsync(sceneName);
+        asyncOperation.allowSceneActivation = false;
         // Holds the scene switch back for 0.5 s.
         yield return new WaitForSeconds(0.5f);
-        temp.allowSceneActivation = true;
+        asyncOperation.allowSceneActivation = true;
     }
 
     public void ReloadScene()

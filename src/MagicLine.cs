@@ -190,8 +190,8 @@ public class MagicLine : MonoBehaviour
         colorStart.transform.position = pos;
         // A value of 0 means only the pooled bursts play. Values 1 to 7 also show a glitter sprite
         // named figura<N>a.
-        int GCI = Random.Range(0, 8);
-        if (GCI != 0)
+        int glitterIndex = Random.Range(0, 8);
+        if (glitterIndex != 0)
         {
 
             GameObject GlitterCircle = new GameObject();
@@ -206,7 +206,7 @@ public class MagicLine : MonoBehaviour
 
             // The sprite name must end in 'a' or 'b' because ChangeSprite flips between the two by
             // swapping that last letter.
-            GlitterCircle.GetComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>( "Sprite/images/firework/figura" + GCI.ToString() + "a");
+            GlitterCircle.GetComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>( "Sprite/images/firework/figura" + glitterIndex.ToString() + "a");
             GlitterCircle.GetComponent<RectTransform>().sizeDelta = GlitterCircle.GetComponent<UnityEngine.UI.Image>().sprite.rect.size;
 
             StartCoroutine("ChangeSprite", GlitterCircle);

@@ -13,7 +13,7 @@ public class PixelArt : MonoBehaviour
     private GameObject pixel;
     [SerializeField]
     private Transform btnBase;
-    private Collider2D tempCollider2D;
+    private Collider2D lastCollider2D;
     private Color[] imgColors = new Color[100];
     private Color pixelColor = Draw.HexToColor(0x32c832);
     private int widthcount = 10;
@@ -50,15 +50,15 @@ public class PixelArt : MonoBehaviour
         // Samples the centre of each grid square. For a 200-pixel-tall texture the step is 20, and
         // rows 10, 30 … 190 are read. GetPixel needs a readable Texture2D.
         int oneHeight = tex.height / (heightcount * 2);
-        for (int i = oneHeight, count = 0; i < tex.height; i+= tex.height / heightcount, count++)
+        for (int i = oneHeight, row = 0; i < tex.height; i+= tex.height / heightcount, row++)
         {
             int oneWidth = tex.width / (widthcount*2);
-            for (int j = oneWidth, tempcount = 0; j < tex.width; j += tex.width / widthcount, tempcount++)
+            for (int j = oneWidth, column = 0; j < tex.width; j += tex.width / widthcount, column++)
             {
-                // Texture rows start at the bottom but the grid fills from the top, so sample row
-                // count goes to grid row 9 - count.
-                pixels.GetChild(tempcount + (heightcount -1 - count) * widthcount).GetChild(0).GetComponent<Image>().color = tex.GetPixel(j, i);
-                imgColors[tempcount + (heightcount - 1 - count) * widthcount] = tex.GetPixel(j, i);
+                // Texture rows start at the bottom but the grid fills from the top, so sampled
+                // row number row goes to grid row 9 - row.
+                pixels.GetChild(column + (heightcount -1 - row) * widthcount).GetChild(0).GetComponent<Image>().color = tex.GetPixel(j, i);
+                imgColors[column + (heightcount - 1 - row) * widthcount] = tex.GetPixel(j, i);
             }
         }
     }
@@ -90,9 +90,9 @@ public class PixelArt : MonoBehaviour
             // same cell paints again.
             if (ray && ray.collider.tag == "pixel")
             {
-                if (ray.collider != tempCollider2D)
+                if (ray.collider != lastCollider2D)
                 {
-                    tempCollider2D = ray.collider;
+                    lastCollider2D = ray.collider;
                     // The paint goes on the cell's own Image. The sampled reference colour sits on
                     // its first child, which ShowHelp reveals.
                     ray.collider.GetComponent<Image>().color = pixelColor;
@@ -101,7 +101,7 @@ public class PixelArt : MonoBehaviour
             }
             else
             {
-                tempCollider2D = null;
+                lastCollider2D = null;
             }
         }
     }
