@@ -466,7 +466,7 @@ public class Draw : MonoBehaviour
     #region 創建畫貼
     public void ShowStickerMask()
     {
-        AdManager.instance.gamePause(1, "showStick");
+        AdManager.instance.gamePause(Settings.GAME_PASS, "showStick");
         sticker_mask.SetActive(true);
         sticker_mask.transform.GetChild(0).localScale = Vector3.zero;
         sticker_mask.transform.GetChild(0).DOScale(Vector3.one, 1).SetEase(Ease.OutBack);
@@ -530,7 +530,7 @@ public class Draw : MonoBehaviour
     #region 截图
     public void ShowShotScreenMask()
     {
-        AdManager.instance.gamePause(1, "showShot");
+        AdManager.instance.gamePause(Settings.GAME_PASS, "showShot");
         saveBtn.GetComponent<Button>().interactable = true;
         saveBtn.GetChild(0).GetComponent<Image>().enabled = false;
         float scrw = UnityEngine.Screen.width;
@@ -572,7 +572,7 @@ public class Draw : MonoBehaviour
             // The save button is disabled after one save until the mask is shown again.
             saveBtn.GetChild(0).GetComponent<Image>().enabled = true;
             saveBtn.GetComponent<Button>().interactable = false;
-            AdManager.instance.gamePause(0, "save");
+            AdManager.instance.gamePause(Settings.GAME_PAUSE, "save");
         }
     }
     public void HideShotScreenMask()

@@ -36,8 +36,8 @@ public class LoadScene : MonoBehaviour
 
     public void showFullAds(string sceneName)
     {
-        // The 1 and the scene name are passed through to AdManager unchanged.
-        AdManager.instance.gamePause(1, sceneName);
+        // The state and the scene name are passed through to AdManager unchanged.
+        AdManager.instance.gamePause(Settings.GAME_PASS, sceneName);
     }
 
     public void hideBanner()

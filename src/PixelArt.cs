@@ -136,7 +136,7 @@ public class PixelArt : MonoBehaviour
         sq.Append(title.DOLocalMove(new Vector3(0, -270 - title.rect.height / 2, 0), 0.5f).SetEase(Ease.InBack));
         sq.AppendCallback(()=> {
             AdManager.instance.setBannerVisibility(true);
-            AdManager.instance.gamePause(1, "success");
+            AdManager.instance.gamePause(Settings.GAME_PASS, "success");
             SceneManager.LoadScene("ChoosePixelArt");
         });
     }
