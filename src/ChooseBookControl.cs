@@ -42,8 +42,7 @@ public class ChooseBookControl : MonoBehaviour
                 page.GetChild(j).GetComponent<Button>().onClick.AddListener(StartDraw);
                 if (i * perCnt + j < totalCnt)
                 {
-                    Sprite tmp = imageList[i * perCnt + j];
-                    page.GetChild(j).GetChild(0).GetChild(0).GetComponent<Image>().sprite = tmp;
+                    page.GetChild(j).GetChild(0).GetChild(0).GetComponent<Image>().sprite = imageList[i * perCnt + j];
                     StartCoroutine("ChangeSaveImg", page.GetChild(j));
                 }
                 else

@@ -39,8 +39,7 @@ public class ChoosePixelType : MonoBehaviour
                 cell.GetChild(j).GetComponent<Button>().onClick.AddListener(StartDraw);
                 if (i * cellCount + j < spriteCount)
                 {
-                    Sprite s = sprites[i * cellCount + j];
-                    cell.GetChild(j).GetComponent<Image>().sprite = s;
+                    cell.GetChild(j).GetComponent<Image>().sprite = sprites[i * cellCount + j];
                 }
                 else
                 {
