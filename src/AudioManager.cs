@@ -92,17 +92,17 @@ public class AudioManager : MonoBehaviour
         }
     }
 
-    private int _bgm = 1;
+    private int _bgmKey = 1;
     private int bgmKey
     {
         get
         {
-            return _bgm;
+            return _bgmKey;
         }
         set
         {
-            _bgm = value;
-            if (_bgm == 0)
+            _bgmKey = value;
+            if (_bgmKey == 0)
             {
                 StopBGM();
             }
