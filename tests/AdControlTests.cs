@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 15: the remote ad config, fetched through a proxy of the test's own on this machine.</summary>
+/// <summary>The remote ad config, fetched through a proxy of the test's own on this machine.</summary>
 public class AdControlTests : World
 {
     private const string Config = @"{""com.love.kidspiano35"": ""1"", ""mode.com.love.kidspiano35"": ""night"",

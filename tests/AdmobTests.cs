@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>Job 16: AdmobAds on the ad SDK.</summary>
+/// <summary>AdmobAds on the ad SDK.</summary>
 public class AdmobTests : World
 {
     [Fact]

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 6 to 10: the coloring book's pages and the drawing screen.</summary>
+/// <summary>The coloring book's pages and the drawing screen.</summary>
 public class DrawTests : World
 {
     private static string Screenshots => Application.persistentDataPath + "/Screenshot";

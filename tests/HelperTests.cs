@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 17: the helpers.</summary>
+/// <summary>The helpers.</summary>
 public class HelperTests : World
 {
     [Fact]

@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 13: the magic line, its spark and its fireworks.</summary>
+/// <summary>The magic line, its spark and its fireworks.</summary>
 public class MagicLineTests : World
 {
     private static GameObjPool Pool(string name) => GameObject.Find(name).GetComponent<GameObjPool>();

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Job 4 and the scripts on saved settings, the camera, textures and particles.</summary>
+/// <summary>Audio playback and the scripts on saved settings, the camera, textures and particles.</summary>
 public class MediaTests : World
 {
     [Fact]

@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 11 and 12: the pixel-art pictures and painting them.</summary>
+/// <summary>The pixel-art pictures and painting them.</summary>
 public class PixelArtTests : World
 {
     private static string Scene => SceneManager.GetActiveScene().name;

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Jobs 1, 2, 3, 5 and 14: the game started through the host, as a player starts it.</summary>
+/// <summary>The game started through the host, as a player starts it.</summary>
 public class StartTests : World
 {
     private static string Scene => SceneManager.GetActiveScene().name;
